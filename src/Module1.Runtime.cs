@@ -131,8 +131,7 @@ internal partial class Module1
     {
         fixed (g* t = &GlobalLock)
         {
-            IntPtr ptr = (IntPtr) GCHandle.Alloc(new object());
-            *((int*) t) = ptr.ToInt32();
+            *((int*) t) = GCHandle.ToIntPtr(GCHandle.Alloc(new object())).ToInt32();
         }
     }
 
@@ -148,8 +147,7 @@ internal partial class Module1
     {
         fixed (g* t = &GlobalLock)
         {
-            GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*((int*) t)));
-            handle.Free();
+            GCHandle.FromIntPtr(new IntPtr(*((int*) t))).Free();
             *((int*) t) = 0;
         }
     }
